@@ -150,11 +150,13 @@ namespace CYTELOR.Log
                         if (ind_comment >= 0) // Kommentar in der Zeile finden
                         {
                             str = str.Substring (0, ind_comment);
+                            // ein Kommentar, der in derselben Zeile endet, bleibt nicht offen
+                            bInComment = check.IndexOf ("*/", ind_comment + 2) < 0;
                             check = strWithoutQuotes (str);
-                            bInComment = true;
                         }
 
                         str = str.Trim ();
+                        check = strWithoutQuotes (str);
                         if (str != String.Empty)
                         {
                             string strEntry = "";
