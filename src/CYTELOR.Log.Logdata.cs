@@ -1302,10 +1302,9 @@ namespace CYTELOR.Log
                     if (errorLevel == -2)
                     {
                         strlog = text;
-                        // For -2 the text is escaped again here. The label markup built by
-                        // vAddLog(string, Color) therefore appears as literal text in the HTML,
-                        // not as a coloured label.
-                        strlog = "<tr colspan=\"5\"><td>" + strMakeReplacements (text) + "</td>";
+                        // For -2 the text is already HTML: vAddLog(string, Color) escapes it and
+                        // wraps it in a coloured label, so it goes into the cell as it is.
+                        strlog = "<tr colspan=\"5\"><td>" + text + "</td>";
                     }
                 }
                 // normaler Log-Eintrag
