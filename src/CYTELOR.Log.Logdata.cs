@@ -1287,7 +1287,7 @@ namespace CYTELOR.Log
 
                 // str für Log
                 string strlog = "";
-                string strEx = "";
+                string strEx = text;
 
                 // Negative levels are not severities but row kinds. -1 is a coloured separator
                 // whose text is the colour, and -2 is preformatted text. Any other negative value
@@ -1408,9 +1408,8 @@ namespace CYTELOR.Log
                     }
 
                      // Thrown while m_pLockLog is still held; the lock is released as the
-                     // exception leaves the lock block. strEx is always empty here, so the thrown
-                     // exception carries no message. The real text is only in the log file, which
-                     // is opened with its associated program just before.
+                     // exception leaves the lock block. The exception carries the entry's text; the
+                     // log file is opened with its associated program just before.
                      throw eval;
                 }
             }
