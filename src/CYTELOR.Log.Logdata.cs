@@ -492,9 +492,8 @@ namespace CYTELOR.Log
 
                 m_pDefaultLogSystemWatch.Changed += m_pDefaultLogSystemWatch_Changed;
 
-                // BeginInit without EndInit, and EnableRaisingEvents never being set, leave the
-                // watcher inactive. log.cfg is then read only at start.
-                m_pDefaultLogSystemWatch.BeginInit ();
+                // Überwachung starten, damit eine Änderung an log.cfg im laufenden Programm gilt
+                m_pDefaultLogSystemWatch.EnableRaisingEvents = true;
             }
             catch
             {
