@@ -408,9 +408,10 @@ namespace CYTELOR.Log
 
                 m_iThrowExceptionLevel = ir.iGet ("ThrowExceptionLevel");
 
-                // The value read here is not applied; the queue size stays 100 unless iQueueSize
-                // is set.
+                // Without the key (0) the queue size stays as it is, 100 by default.
                 int i_queue = ir.iGet ("LogQueue");
+                if (i_queue > 0)
+                    m_iQueueSize = i_queue;
 
                 m_bClearLogfileAtStart = ir.iGet ("ClearLogfileAtStart") > 0 ? true : false;
             }
@@ -1587,7 +1588,7 @@ namespace CYTELOR.Log
                     return;
 
                 m_pEntryQueue.Enqueue(entry);
-                if (m_pEntryQueue.Count > m_iQueueSize)
+                while (m_pEntryQueue.Count > m_iQueueSize)
                     m_pEntryQueue.Dequeue();
             }
         }
