@@ -44,9 +44,7 @@ namespace CYTELOR.Log.Tests
         [Fact]
         public void bStart_reads_the_config_and_writes_an_html_table ()
         {
-            File.WriteAllText (Path.Combine (m_strFolder, "alt.htm"), "alter Inhalt");
-
-            Logdata.pLog.bStart (strConfig ("Logpathname = " + m_strFolder + "/%date_%time.htm\nLogLevel = 20\nClearLogfileAtStart = 1\n"), "");
+            Logdata.pLog.bStart (strConfig ("Logpathname = " + m_strFolder + "/%date_%time.htm\nLogLevel = 20\n"), "");
             Logdata.pLog.vAddLog ("Eintrag", 20, "Core");
 
             string strFile = Logdata.pLog.strLogpathname;
