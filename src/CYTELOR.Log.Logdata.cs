@@ -578,9 +578,7 @@ namespace CYTELOR.Log
             // This calls vAddLog on the static instance, not on this instance; they are the same
             // object because the constructor is private.
             pLog.vAddLog ("Thread Exception:", e.Exception, "Logdata");
-            // After the first UI-thread exception the logger is stopped, so later entries are only
-            // queued and not written, unless the exception level lets the program continue.
-            vClose ();
+            // Mit diesem Handler läuft das Programm nach der Ausnahme weiter, der Logger daher auch.
         }
 
         private void CurrentDomain_DomainUnload (object sender, EventArgs e)
@@ -696,9 +694,8 @@ namespace CYTELOR.Log
             // another Changed handler to the watcher, so each event then calls vClose several
             // times.
             m_bRunLog = bInit (logdataConfigPath);
-            // A null logfilePath passes this check and clears the path; only the empty string
-            // keeps the path from the config file.
-            if (logfilePath != String.Empty)
+            // ohne logfilePath (null oder leer) bleibt der Pfad aus der Konfigurationsdatei
+            if (!String.IsNullOrEmpty (logfilePath))
                 m_strLogpathname = logfilePath;
 
             // um eine Logdatei sauber zu behalten wird sie beim Start gelöscht

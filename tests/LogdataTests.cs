@@ -52,6 +52,11 @@ namespace CYTELOR.Log.Tests
             string strText = File.ReadAllText (strFile);
             Assert.Contains ("<th>Quelle</th><th>Zeit</th><th>Art</th><th>Kategorie</th><th>Nachricht</th>", strText);
             Assert.Contains (">Eintrag</td>", strText);
+
+            // ohne Logdatei-Pfad gilt der aus der Konfiguration
+            Logdata.pLog.bStart (strConfig ("Logpathname = " + strFile + "\nLogLevel = 20\n"), null);
+            Logdata.pLog.vAddLog ("ohne Pfad", 20, "Core");
+            Assert.Contains (">ohne Pfad</td>", File.ReadAllText (strFile));
         }
 
         [Fact]
@@ -253,6 +258,8 @@ namespace CYTELOR.Log.Tests
         public void vStop_closes_the_table_once_and_later_entries_only_reach_the_queue ()
         {
             vStart ("LogLevel = 20\n");
+            // eine Ausnahme im UI-Thread beendet das Programm nicht, also auch nicht den Logger
+            System.Windows.Forms.Application.OnThreadException (new Exception ("UI"));
             Logdata.pLog.vAddLog ("vorher", 20, "Core");
             Logdata.pLog.vStop ();
             Logdata.pLog.vStop ();
@@ -260,6 +267,7 @@ namespace CYTELOR.Log.Tests
 
             Assert.False (Logdata.pLog.bIsRunning);
             string strText = File.ReadAllText (m_strLog);
+            Assert.Contains (">vorher</td>", strText);
             Assert.EndsWith ("</table>", strText);
             Assert.Single (Regex.Matches (strText, "</table>"));
             Assert.DoesNotContain ("nachher", strText);
