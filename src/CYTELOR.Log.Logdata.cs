@@ -768,14 +768,10 @@ namespace CYTELOR.Log
         public string strLogpathname
         {
             get { return m_strLogpathname; }
-            // m_bTableOpen is always reset, even when the path does not change. The next entry
-            // therefore writes a fresh table header, and the previous table is left without a
-            // closing tag.
+            // m_bTableOpen is reset only when the path changes; the next entry then writes a
+            // fresh table header into the new file.
             set
             {
-                // Datei neu öffnen, um unterschiedliche Logs zu erzeugen
-                m_bTableOpen = false;
-
                 // Prüfen, ob der Logpfad geändert wurde
                 // dann muss die Datei neu geöffnet und mit der entsprechenden Kopfzeile versehen werden
                 // damit der Body (der Rest der HTML-Datei und schliessendem </table>) zum Header passt
@@ -940,14 +936,12 @@ namespace CYTELOR.Log
             // Tabelle öffnen
             bool bOpenedTableNow = false;
 
-            // The header is prepended whenever m_bTableOpen is false, even if the level check
-            // below then skips writing. In that case the flag is still set, so the header is lost
-            // for the file but is still used for the default log.
+            // The header is prepended whenever m_bTableOpen is false. The flag is set only when a
+            // file below takes the text, so a skipped entry leaves the header for the next one.
             if (!m_bTableOpen)
             {
                 text = strOpenTableText + text;
                 bOpenedTableNow = true;
-                m_bTableOpen = true;
             }
 
             // The write condition is m_iLevel >= errorLevel. With the default LogLevel 0, only
@@ -955,6 +949,7 @@ namespace CYTELOR.Log
             // reach the main file.
             if (m_iLevel >= errorLevel && m_bRunLog && m_strLogpathname != null && m_strLogpathname != String.Empty)
             {
+                m_bTableOpen = true;
                 string filename = strGetLogPathName();
 
                 // die Zugriffe werden gewrapped, damit ein Fehler beim Schreiben nicht zum Absturz führt
@@ -1012,6 +1007,7 @@ namespace CYTELOR.Log
                 {
                     if (m_iDefaultLogLevel >= errorLevel)
                     {
+                        m_bTableOpen = true;
                         String dir = Path.GetDirectoryName(m_strDefaultLogCurrentFile);
 
                         if (!Directory.Exists (dir))
@@ -1204,7 +1200,10 @@ namespace CYTELOR.Log
             // Level 0 means the table is written whenever the log is running and a path is set,
             // and it is also written to the default log. vBeginTable must have been called first,
             // or m_pTable is null.
-            vWriteToDisk (str, 0, true);
+            lock (m_pLockLog)
+            {
+                vWriteToDisk (str, 0, true);
+            }
         }
 
         /// <summary>
@@ -1463,7 +1462,7 @@ namespace CYTELOR.Log
                     str += str2 + "<br/>";
                 }
 
-                string strlog = "<tr style=\"color=" + strGetColor (colText) + ";\">" +
+                string strlog = "<tr style=\"color:" + strGetColor (colText) + ";\">" +
                     "<td>" + m_strSource + "</td>" +
                     "<td>" + strDatum + "</td>" +
                     "<td>" + strErrorLevel + "</td>" +

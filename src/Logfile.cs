@@ -17,9 +17,10 @@ namespace CYTELOR.Log
 			// Any failure, such as a read-only file, is swallowed and nothing is written.
 			try
 			{
-				StreamWriter stream = File.AppendText(filename);
-				stream.Write(text);
-				stream.Close();
+				using (StreamWriter stream = File.AppendText(filename))
+				{
+					stream.Write(text);
+				}
 			}
 			catch (System.Exception)
 			{ }
@@ -62,9 +63,10 @@ namespace CYTELOR.Log
 				
 				text += "</table>\r\n";
 				
-				StreamWriter stream = File.AppendText(filename);
-				stream.Write(text);
-				stream.Close();
+				using (StreamWriter stream = File.AppendText(filename))
+				{
+					stream.Write(text);
+				}
 			}
 			catch (System.Exception)
 			{ }
