@@ -162,16 +162,16 @@ namespace CYTELOR.Log
                             string strEntry = "";
                             string strData = "";
 
-                            ind_comment = check.IndexOf ("=");
+                            int ind_assign = check.IndexOf ("=");
                             // Keys are uppercased so lookups ignore case. For a duplicate key,
                             // both entries are kept, and the indexer returns the first one. The
                             // quotes are kept in the value.
-                            if (ind_comment >= 0) // Zuweisung in der Zeile finden
+                            if (ind_assign >= 0) // Zuweisung in der Zeile finden
                             {
-                                strEntry = str.Substring (0, ind_comment);
+                                strEntry = str.Substring (0, ind_assign);
                                 strEntry = strEntry.Trim ();
                                 strEntry = strEntry.ToUpper ();
-                                strData = str.Substring (ind_comment + 1);
+                                strData = str.Substring (ind_assign + 1);
                                 strData = strData.Trim ();
 
                                 m_strEntry.Add (strEntry);
