@@ -418,9 +418,9 @@ namespace CYTELOR.Log
 
             try
             {
-                String currentUserProfileFolder = System.Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData);
+                String localAppDataFolder = System.Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData);
 
-                m_strDefaultLogMainFolder = System.IO.Path.Combine(currentUserProfileFolder, "ValroRio");
+                m_strDefaultLogMainFolder = System.IO.Path.Combine(localAppDataFolder, "ValroRio");
 
                 // Ordner (erforderlichenfalls) anlegen
                 if (!System.IO.Directory.Exists (m_strDefaultLogMainFolder))
@@ -1381,7 +1381,7 @@ namespace CYTELOR.Log
                 }
 
                 //  eine neue Ausnahme nach einem Fehler werfen
-                Exception eval = new Exception (strEx);
+                Exception exThrow = new Exception (strEx);
 
                 // Ausnahme werfen, wenn z.B. eine schwerer Fehler aufgetreten ist
                 // ein Fehlerlevel von 0 setzt iThrowExceptionLevel ausser Kraft!
@@ -1406,7 +1406,7 @@ namespace CYTELOR.Log
                      // Thrown while m_pLockLog is still held; the lock is released as the
                      // exception leaves the lock block. The exception carries the entry's text; the
                      // log file is opened with its associated program just before.
-                     throw eval;
+                     throw exThrow;
                 }
             }
         }
