@@ -590,9 +590,8 @@ namespace CYTELOR.Log
         [System.Security.SecurityCritical]
         private void CurrentDomain_UnhandledException (object sender, UnhandledExceptionEventArgs e)
         {
-            // Level 20 is used so the message is logged even with a low LogLevel? No: it is
-            // written only when LogLevel >= 20. The following level-10 line passes at LogLevel >=
-            // 10.
+            // The level-20 line is written only when LogLevel >= 20; the following level-10 line
+            // already at LogLevel >= 10.
             pLog.vAddLog ("Programm wird wegen Fehler verlassen", 20);
             pLog.vAddLog ("Unhandled Exception aufgetreten\r\n" + e.ExceptionObject.ToString(), 10);
             vClose ();
@@ -1297,7 +1296,6 @@ namespace CYTELOR.Log
 
                     if (errorLevel == -2)
                     {
-                        strlog = text;
                         // For -2 the text is already HTML: vAddLog(string, Color) escapes it and
                         // wraps it in a coloured label, so it goes into the cell as it is.
                         strlog = "<tr colspan=\"5\"><td>" + text + "</td>";
