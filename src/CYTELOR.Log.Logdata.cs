@@ -590,8 +590,8 @@ namespace CYTELOR.Log
         [System.Security.SecurityCritical]
         private void CurrentDomain_UnhandledException (object sender, UnhandledExceptionEventArgs e)
         {
-            // The level-20 line is written only when LogLevel >= 20; the following level-10 line
-            // already at LogLevel >= 10.
+            // The level-20 line is written only when LogLevel >= 20; the level-10 line after it
+            // is written from LogLevel 10 on.
             pLog.vAddLog ("Programm wird wegen Fehler verlassen", 20);
             pLog.vAddLog ("Unhandled Exception aufgetreten\r\n" + e.ExceptionObject.ToString(), 10);
             vClose ();
